@@ -1,0 +1,10 @@
+namespace CnControls
+{
+
+    [System.Flags]
+    public enum ControlMovementDirection {
+        Horizontal = 1,
+        Vertical = 2,
+        Both = 3
+    }
+}
