@@ -19,8 +19,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object o)
 		{
-			((GameObject)o).Disable();
-			foreach (var g in ((GameObject)o).Tree())
+			foreach (var g in ((GameObject)o).Disable())
 			{
 				g.destroyed = true;
 				Engine.Objects.Remove(g);
@@ -114,14 +113,17 @@ namespace UnityEngine
 			return tree;
 		}
 
-		internal void Disable()
+		// Sends OnDisable through the object and its children, and returns them.
+		internal List<GameObject> Disable()
 		{
-			foreach (var c in Tree().SelectMany(g => g.components))
+			var tree = Tree();
+			foreach (var c in tree.SelectMany(g => g.components))
 				if (c.enabled)
 				{
 					c.enabled = false;
 					Engine.Send(c, "OnDisable");
 				}
+			return tree;
 		}
 	}
 
@@ -217,7 +219,7 @@ namespace UnityEngine
 
 		static void Run(Action<Component> message)
 		{
-			foreach (var c in Objects.ToList().SelectMany(g => g.components.ToList()))
+			foreach (var c in Objects.SelectMany(g => g.components).ToList())
 				if (c is MonoBehaviour && c && c.gameObject.activeInHierarchy)
 					message(c);
 		}
@@ -260,9 +262,9 @@ namespace UnityEngine
 			if (isGrounded)
 				to.y = 0;
 			transform.position = to;
-			foreach (var c in Engine.Objects.ToList().SelectMany(g => g.components).ToList())
-				if (c.GetType() == typeof(Collider) && c && c.gameObject.activeInHierarchy && ((Collider)c).Contains(to) && !((Collider)c).Contains(from))
-					c.gameObject.components.ToList().ForEach(m => Engine.Send(m, "OnTriggerEnter", this));
+			foreach (var box in Engine.Objects.SelectMany(g => g.components).OfType<Collider>().Where(c => c.GetType() == typeof(Collider)).ToList())
+				if (box && box.gameObject.activeInHierarchy && box.Contains(to) && !box.Contains(from))
+					box.gameObject.components.ToList().ForEach(m => Engine.Send(m, "OnTriggerEnter", this));
 		}
 	}
 }

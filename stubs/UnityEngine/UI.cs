@@ -54,6 +54,7 @@ namespace UnityEngine.UI
 
 	public class Image : MonoBehaviour { }
 }
+
 namespace UnityEngine.Advertisements
 {
 	public static class Advertisement
