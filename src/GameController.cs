@@ -10,6 +10,7 @@ public class GameController : MonoBehaviour {
 	public GameObject input;
 	public GameObject keyIndicator;
 	public GameObject win;
+	bool quitPressed;
 
 	public void Win()
 	{
@@ -52,9 +53,10 @@ public class GameController : MonoBehaviour {
 
 	public void Quit()
 	{
-		// Quits only when no ad was shown.
-		if(!ShowAd())
+		// Quits when no ad was shown; only the first press may show one.
+		if(!ShowAd(quitPressed ? 0 : 1))
 			Application.Quit ();
+		quitPressed = true;
 	}
 
 

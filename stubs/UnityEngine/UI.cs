@@ -1,5 +1,5 @@
 // Stand-in for Unity's events, event system (the host calls the handlers), UI and ad service:
-// with no ad network here, no ad is ready unless Ready is set; Show counts it in Shows.
+// with no ad network here, no ad is ready unless Ready is set.
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
@@ -60,14 +60,9 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool Ready;
-		public static int Shows;
 
 		public static bool IsReady() => Ready;
 
-		public static void Show()
-		{
-			Shows++;
-			Ready = false;
-		}
+		public static void Show() { }
 	}
 }
