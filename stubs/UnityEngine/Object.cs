@@ -113,7 +113,6 @@ namespace UnityEngine
 			return tree;
 		}
 
-		// Sends OnDisable through the object and its children, and returns them.
 		internal List<GameObject> Disable()
 		{
 			var tree = Tree();
@@ -224,7 +223,6 @@ namespace UnityEngine
 					message(c);
 		}
 
-		// Finds the message by name at any access level, base classes included.
 		internal static void Send(Component c, string message, params object[] args)
 		{
 			for (var t = c.GetType(); t is not null; t = t.BaseType)
