@@ -130,8 +130,9 @@ public class Jobs
 		dpadAxes[3].transform.position = dpadAxes[0].transform.position;
 		Touches((1, 100, 150, 0, TouchPhase.Began), (2, 50, 100, 0, TouchPhase.Began));
 		Touches((2, 50, 100, 0, TouchPhase.Ended));
+		Touches((1, 100, 150, 0, TouchPhase.Canceled));
 		Touches();
-		Assert.True(Player.position.x > 0.29f && Player.position.z > 0.29f);
+		Assert.True(Player.position.x is > 0.29f and < 0.31f && Player.position.z == Player.position.x);
 	}
 
 	[Fact]
@@ -140,9 +141,9 @@ public class Jobs
 		Load(1);
 		Touches((1, 600, 300, 0, TouchPhase.Began));
 		Touches((2, 600, 300, 0, TouchPhase.Began), (1, 600, 300, 30, TouchPhase.Moved));
-		Touches((2, 600, 300, -300, TouchPhase.Moved));
+		Touches((2, 600, 300, -300, TouchPhase.Moved), (1, 600, 300, 0, TouchPhase.Canceled));
 		Touches();
-		Assert.True((Player.rotation * new Vector3(0, 0, 1)).x > 0);
+		Assert.InRange((Player.rotation * new Vector3(0, 0, 1)).x, 0.01f, 0.02f);
 	}
 
 	[Fact]

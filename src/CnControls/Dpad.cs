@@ -128,7 +128,7 @@ namespace CnControls
                     return;
                 }
 
-                if( touch.phase == TouchPhase.Ended )
+                if( touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled )
                 {
                     this._linkedDpad.OnPointerUp( this.PointerEventDataCache );
                     return;
@@ -187,8 +187,8 @@ namespace CnControls
                     }
                 }
 
-                // End and move follow the tracked finger anywhere on screen, even outside the pad.
-                if( touch.phase == TouchPhase.Ended && touch.fingerId == this.LastFingerId )
+                // End, cancel and move follow the tracked finger anywhere on screen, even outside the pad.
+                if( ( touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled ) && touch.fingerId == this.LastFingerId )
                 {
                     this._linkedTouchpad.OnPointerUp( this.PointerEventDataCache );
                     this.LastFingerId = -1;

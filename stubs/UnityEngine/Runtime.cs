@@ -16,7 +16,7 @@ namespace UnityEngine
 
 	public enum KeyCode { F11 }
 
-	public enum TouchPhase { Began, Moved, Ended }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{
