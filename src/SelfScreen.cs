@@ -42,9 +42,11 @@ public class SelfScreen : MonoBehaviour {
 		screenShot.ReadPixels(new Rect(0, 0, x, y), 0, 0);
 		RenderTexture.active = null;
 		c.targetTexture = null;
+		Destroy(rt);
 
 		byte[] bytes = screenShot.EncodeToPNG();
-		File.WriteAllBytes(@"d:\Source\Dropbox\Public\screen" + lastScr.ToString() + ".png", bytes);
+		Destroy(screenShot);
+		File.WriteAllBytes(Application.persistentDataPath + "/screen" + lastScr.ToString() + ".png", bytes);
 
 
 		PlayerPrefs.SetInt("LastScreenshot", lastScr + 1);

@@ -199,9 +199,9 @@ public class Jobs
 		(Find<SelfScreen>().xres, Find<SelfScreen>().yres) = (4, 3);
 		Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
 		Frames("key F11", "wait 1", "key F11");
-		var png = File.ReadAllBytes(@"d:\Source\Dropbox\Public\screen0.png");
+		var png = File.ReadAllBytes("screen0.png");
 		Assert.Equal((4, 3), (png[19], png[23]));
-		Assert.True(File.Exists(@"d:\Source\Dropbox\Public\screen1.png"));
+		Assert.True(File.Exists("screen1.png"));
 	}
 
 	[Fact]

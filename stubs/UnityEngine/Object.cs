@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object o)
 		{
-			foreach (var g in ((GameObject)o).Disable())
+			foreach (var g in (o as GameObject)?.Disable() ?? new())
 			{
 				g.destroyed = true;
 				Engine.Objects.Remove(g);

@@ -73,6 +73,7 @@ namespace UnityEngine
 	{
 		public static readonly List<Action> Scenes = new();
 		public static bool Quitted;
+		public static string persistentDataPath => ".";
 		public static int levelCount => Scenes.Count;
 		public static int loadedLevel { get; private set; }
 
@@ -99,7 +100,7 @@ namespace UnityEngine
 		public Camera worldCamera;
 	}
 
-	public class RenderTexture
+	public class RenderTexture : Object
 	{
 		public static RenderTexture active;
 		public RenderTexture(int width, int height, int depth) { }
@@ -107,7 +108,7 @@ namespace UnityEngine
 
 	public enum TextureFormat { RGB24 }
 
-	public class Texture2D
+	public class Texture2D : Object
 	{
 		readonly int width, height;
 
